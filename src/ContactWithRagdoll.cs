@@ -11,6 +11,7 @@ public class ContactWithRagdoll : MonoBehaviour
     {
         if (coll.gameObject.tag == "Arrow")
         {
+            rr.EnablePhysic();
         }
     }
 }

@@ -31,6 +31,7 @@ public class RagdollWithApple : BaseRagdoll
 		if (isDead) {
 			return;
 		}
+		isDead = true;
 
 		if (SoundManager.instance.isSound) {
 			GetComponent<AudioSource>().PlayOneShot(soundDamage2);

@@ -73,10 +73,18 @@ public class RagdollWithBow : BaseRagdoll
 		}
 		RefreshHealth();
 
-		// In an online match this archer becomes player1, the one whose touches are sent out.
+		// In an online match the hero is player1, whose touches are sent out; the enemy is the
+		// opponent's archer, player2.
 		if (MultiplayerController.instance && MultiplayerController.instance.isStartMultiplayerMatch)
 		{
-			MultiplayerController.instance.player1 = this;
+			if (isEnemy)
+			{
+				MultiplayerController.instance.player2 = this;
+			}
+			else
+			{
+				MultiplayerController.instance.player1 = this;
+			}
 		}
 
 		if (!isEnemy && BaseGameManager.instance)
@@ -106,6 +114,25 @@ public class RagdollWithBow : BaseRagdoll
 		if (isEnemy)
 		{
 			return;
+		}
+
+		if (Input.touchCount > 0)
+		{
+			Touch touch = Input.GetTouch(0);
+			if (touch.phase == TouchPhase.Began)
+			{
+				TouchBegan(touch.position, true);
+			}
+			else if (touch.phase == TouchPhase.Moved)
+			{
+				TouchMoved(touch.position, true);
+			}
+			else if (touch.phase == TouchPhase.Ended)
+			{
+				TouchEnded(touch.position, true);
+			}
+
+			TrySendMultiplayerData();
 		}
 	}
 

@@ -1,0 +1,2 @@
+// Stand-in for TextMeshPro: FindMatchMultiplayer names the namespace and uses nothing from it.
+namespace TMPro { }
