@@ -87,7 +87,7 @@ public class Arrow : MonoBehaviour
                 else
                 {
 		            // arrow connected to some object with colider
-                    if (SoundManager.instance.isSound)
+                    if (SoundManager.instance && SoundManager.instance.isSound)
                     {
                         GetComponent<AudioSource>().PlayOneShot(soundConnect);
                     }

@@ -33,7 +33,7 @@ public class RagdollWithApple : BaseRagdoll
 		}
 		isDead = true;
 
-		if (SoundManager.instance.isSound) {
+		if (SoundManager.instance && SoundManager.instance.isSound) {
 			GetComponent<AudioSource>().PlayOneShot(soundDamage2);
 		}
 

@@ -544,7 +544,7 @@ public class RagdollWithBow : BaseRagdoll
 	    {
 		    isDead = true;
 
-		    if (SoundManager.instance.isSound)
+		    if (SoundManager.instance && SoundManager.instance.isSound)
 		    {
 			    GetComponent<AudioSource>().PlayOneShot(soundDamage2);
 		    }
@@ -562,8 +562,7 @@ public class RagdollWithBow : BaseRagdoll
 		    {
 			    menuInGame.GameOver(isEnemy);
 		    }
-		
-		    if (isEnemy)
+		    else if (isEnemy)
     		{
 	    		BaseGameManager.instance.IncScore();
     	    	BaseGameManager.instance.AddNewEnemy();
@@ -597,7 +596,7 @@ public class RagdollWithBow : BaseRagdoll
 		}
         else
         {
-	        if (SoundManager.instance.isSound)
+	        if (SoundManager.instance && SoundManager.instance.isSound)
 	        {
 	            GetComponent<AudioSource>().PlayOneShot(soundDamage1);
 	        }

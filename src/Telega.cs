@@ -61,8 +61,12 @@ public class Telega : MonoBehaviour {
 	}
 
 	public void MoveRight() {
-		// Unlike MoveLeft, a blocked right move still reports the end of a move to the manager.
-		if (isMoving || iterationMove >= 10) {	
+		if (isMoving) {
+			return;
+		}
+
+		// At step 10 the cart stays, but the manager is still told a move ended, so an apple comes.
+		if (iterationMove >= 10) {	
 			EndMove ();
 			return;
 		}

@@ -88,6 +88,19 @@ public class DuelTests : World
 	}
 
 	[Fact]
+	public void HitsWoundKillAndPinWithoutASoundManager()
+	{
+		SoundManager.instance = null;
+		RagdollWithBow enemy = manager.currentEnemy;
+		HitOn(DuelScene.Child(enemy, "telo"));
+		Assert.Equal(1, enemy.currentHealth);
+		HitOn(DuelScene.Child(enemy, "golova"));
+		Assert.True(enemy.isDead);
+		Assert.Equal(1, manager.score);
+		Assert.NotNull(HitOn(DuelScene.Part("Wall", null, true)).GetComponent<HingeJoint2D>());
+	}
+
+	[Fact]
 	public void HeroKilledLosesAndShootsNoMore()
 	{
 		GameObject telo = DuelScene.Child(manager.hero, "telo");

@@ -75,6 +75,16 @@ public class AppleTests : World
 	}
 
 	[Fact]
+	public void RightKeyDuringAMoveNeitherHaltsTheCartNorBringsAnApple()
+	{
+		Input.keysDown.Add(KeyCode.D);
+		Steps(10);
+		Press(KeyCode.D);
+		Assert.Equal(2f, telega.transform.position.x, 3);
+		Assert.Equal(2, Object.FindObjectsOfType<Apple>().Length);
+	}
+
+	[Fact]
 	public void HitOnTheManWinsOnce()
 	{
 		GameObject telo = DuelScene.Child(man, "telo");
@@ -88,6 +98,14 @@ public class AppleTests : World
 		DuelScene.Hit(Shot(), telo);
 		Assert.False(menu.winPanel.activeSelf);
 		Assert.True(push == telo.GetComponent<Rigidbody2D>().velocity);
+	}
+
+	[Fact]
+	public void HitOnTheManWinsWithoutASoundManager()
+	{
+		SoundManager.instance = null;
+		DuelScene.Hit(Shot(), DuelScene.Child(man, "telo"));
+		Assert.True(Object.FindObjectOfType<MenuInGame>().winPanel.activeSelf);
 	}
 }
 

@@ -59,6 +59,19 @@ public class MultiplayerTests : World
 	}
 
 	[Fact]
+	public void EnemyKilledInAnOnlineMatchWinsWithNoScoreAndNoNextEnemy()
+	{
+		other.StartMatchMaking();
+		BaseGameManager manager = DuelScene.Build();
+		RagdollWithBow enemy = manager.currentEnemy;
+		Arrow arrow = Shot(manager.hero.arrowPrefab, new Vector2(-500, 0));
+		DuelScene.Hit(arrow, DuelScene.Child(enemy, "golova"));
+		Assert.True(Object.FindObjectOfType<MenuInGame>().winPanel.activeSelf);
+		Assert.Equal(0, manager.score);
+		Assert.Same(enemy, manager.currentEnemy);
+	}
+
+	[Fact]
 	public void ClickBackLeavesTheMatchAndLoadsTheMenu()
 	{
 		other.StartMatchMaking();
