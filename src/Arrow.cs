@@ -100,7 +100,7 @@ public class Arrow : MonoBehaviour
 
         animator.SetTrigger("end");
 
-        HingeJoint2D hinge = (HingeJoint2D)gameObject.AddComponent<HingeJoint2D>();
+        HingeJoint2D hinge = gameObject.AddComponent<HingeJoint2D>();
         hinge.connectedBody = coll.rigidbody;
         // Anchor sits one unit along the arrow's local x; limits of two degrees each way keep it
         // nearly rigid.

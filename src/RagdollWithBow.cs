@@ -506,7 +506,7 @@ public class RagdollWithBow : BaseRagdoll
 	    {
 		    // maxHealth must be non-zero. currentHealth is clamped at 0, so the bar scale stays
 		    // between 0 and 1.
-		    float percent = (float)currentHealth / (float)maxHealth;
+		    float percent = (float)currentHealth / maxHealth;
 		    healthGreen.transform.localScale = new Vector3(percent, healthGreen.transform.localScale.y, healthGreen.transform.localScale.z);
 
 		    if (healthViewObject)
