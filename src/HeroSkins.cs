@@ -33,17 +33,17 @@ public class HeroSkins : MonoBehaviour {
 			// Defaults skin1 and bow1 are used when nothing was saved yet.
 			string skinBody = PlayerPrefs.GetString ("skinBody", "skin1");
 			string skinHead = PlayerPrefs.GetString ("skinHead", "skin1");
-			string bowHead = PlayerPrefs.GetString("skinBow", "bow1");
+			string skinBow = PlayerPrefs.GetString("skinBow", "bow1");
 
 			Debug.Log ("skinBody = " + skinBody);
 			Debug.Log ("skinHead = " + skinHead);
-			Debug.Log ("skinBow  = " + bowHead);
+			Debug.Log ("skinBow  = " + skinBow);
 
 			// Body, head and bow are set separately, so a saved name that matches no skin leaves
 			// that part's current sprites as they are.
 			ChangeBody (skinBody, false);
 			ChangeHead (skinHead, false);
-			ChangeBow (bowHead, false);
+			ChangeBow (skinBow, false);
 		}
 	}
 

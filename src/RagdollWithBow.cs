@@ -99,13 +99,13 @@ public class RagdollWithBow : BaseRagdoll
 		// Without this the aiming clip could stretch the strings sideways.
 		if (bowString1 && bowString2)
 		{
-			Vector3 rr = bowString1.localScale;
-			rr.x = scaleBowString1.x;
-			bowString1.localScale = rr;
+			Vector3 scale = bowString1.localScale;
+			scale.x = scaleBowString1.x;
+			bowString1.localScale = scale;
 
-			rr = bowString2.localScale;
-			rr.x = scaleBowString2.x;
-			bowString2.localScale = rr;
+			scale = bowString2.localScale;
+			scale.x = scaleBowString2.x;
+			bowString2.localScale = scale;
 		}
 	}
 
@@ -625,24 +625,24 @@ public class RagdollWithBow : BaseRagdoll
         if (prefabBloodMax && prefabBloodMiddle && prefabBloodMin)
         {
             rot.z = rot.z + 130;
-            GameObject c;
+            GameObject blood;
             if (isHead)
             {
-                c = Instantiate(prefabBloodMax, position, Quaternion.Euler(rot));
+                blood = Instantiate(prefabBloodMax, position, Quaternion.Euler(rot));
             }
             else if (IsDead())
             {
-                c = Instantiate(prefabBloodMiddle, position, Quaternion.Euler(rot));
+                blood = Instantiate(prefabBloodMiddle, position, Quaternion.Euler(rot));
             }
             else
             {
-                c = Instantiate(prefabBloodMin, position, Quaternion.Euler(rot));
+                blood = Instantiate(prefabBloodMin, position, Quaternion.Euler(rot));
             }
 
-            if (c)
+            if (blood)
             {
                 // Blood effects are removed after 7 seconds.
-                Destroy(c, 7f);
+                Destroy(blood, 7f);
             }
         }
     }
