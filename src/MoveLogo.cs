@@ -25,8 +25,7 @@ public class MoveLogo : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Angry, HideAll and GoNextScene have no callers shown here and may be driven by animation
-	/// events.
+	/// Angry, HideAll and GoNextScene are called by animation events.
 	/// </summary>
 	void Angry()
 	{
